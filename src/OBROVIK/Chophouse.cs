@@ -70,9 +70,7 @@ namespace OBROVIK
 			fliesPS = fxContainer.Find("flies_ps").GetComponent<ParticleSystem>();
 			fireExplosionPS = fxContainer.Find("fire_explosion_ps").GetComponent<ParticleSystem>();
 			smokeExplosionPS = fxContainer.Find("smoke_explosion_ps").GetComponent<ParticleSystem>();
-			// Both fields point at the same smoke system, so the debris emit adds 30 more smoke
-			// particles.
-			debrisExplosionPS = fxContainer.Find("smoke_explosion_ps").GetComponent<ParticleSystem>();
+			debrisExplosionPS = fxContainer.Find("debris_explosion_ps").GetComponent<ParticleSystem>();
 			smokeDoorPS = fxContainer.Find("smoke_door_ps").GetComponent<ParticleSystem>();
 			smokeWindowPS = fxContainer.Find("smoke_window_ps").GetComponent<ParticleSystem>();
 			smokeSparksPS = fxContainer.Find("smoke_sparks_ps").GetComponent<ParticleSystem>();

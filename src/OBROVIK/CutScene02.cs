@@ -78,9 +78,7 @@ namespace OBROVIK
 				if (playerFullMount == null)
 					playerFullMount = transform.Find( "player_full_mount" );
 					
-				// Uses the mount's localPosition as a world position, so it matches the mount's
-				// world position only when the parent sits at the origin.
-				playerFull.transform.position = playerFullMount.localPosition;
+				playerFull.transform.position = playerFullMount.position;
 				playerFull.transform.rotation = playerFullMount.rotation;
 				sceneObject.playerPosition = new Vector3( playerFullMount.transform.position.x, playerFullMount.transform.position.y + 0.5f, playerFullMount.transform.position.z );
 				sceneObject.playerRotation = playerFullMount.transform.rotation;

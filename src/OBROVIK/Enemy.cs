@@ -408,7 +408,7 @@ namespace OBROVIK {
 				{
 					r.isKinematic = false;
 
-					r.AddForce(hitPos * 700, ForceMode.Force);
+					r.AddForce(hitPos * hitForce, ForceMode.Force);
 				}
 			}
 
