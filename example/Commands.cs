@@ -153,6 +153,8 @@ namespace OBROVIK.Example
         {
             output.WriteLine(path + (target.activeInHierarchy ? " active" : " inactive") + " tag " + target.tag
                 + " at " + target.transform.position);
+            output.WriteLine("  (time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s, timeScale " + Time.timeScale
+                + ", cursor " + Cursor.lockState + (Cursor.visible ? " visible)" : " hidden)"));
             foreach (Component component in target.GetComponents<Component>())
             {
                 if (component is Transform) continue;
