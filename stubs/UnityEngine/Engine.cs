@@ -324,11 +324,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (methodName == null || i.methodName == methodName));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string methodName)
-        {
-            return invokes.Any(i => ReferenceEquals(i.target, target) && i.methodName == methodName);
-        }
-
         private static void RunDueInvokes()
         {
             List<PendingInvoke> due = invokes
@@ -593,14 +588,6 @@ namespace UnityEngine
         public static void LogWarning(object message)
         {
             Log(message);
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)

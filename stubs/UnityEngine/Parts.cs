@@ -351,11 +351,6 @@ namespace UnityEngine
             textures[name] = value;
         }
 
-        public Texture GetTexture(string name)
-        {
-            return textures.TryGetValue(name, out Texture value) ? value : null;
-        }
-
         public void SetColor(string name, Color value)
         {
             colors[name] = value;

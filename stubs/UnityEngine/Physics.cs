@@ -43,7 +43,7 @@ namespace UnityEngine
     // Taken as the sphere of half its largest side.
     public class BoxCollider : Collider
     {
-        public Vector3 size = Vector3.one;
+        public Vector3 size = new Vector3(1f, 1f, 1f);
 
         internal override float Radius
         {

@@ -144,24 +144,6 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform != null)
-                {
-                    t = t.parentTransform;
-                }
-                return t;
-            }
-        }
-
         // Walks a copy of the children, so destroying or moving them while iterating is safe.
         public IEnumerator GetEnumerator()
         {

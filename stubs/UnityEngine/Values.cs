@@ -23,13 +23,9 @@ namespace UnityEngine
         }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-        public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
         public float sqrMagnitude
         {
@@ -150,7 +146,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
         public static implicit operator Vector2(Vector3 v)
         {
@@ -266,38 +261,6 @@ namespace UnityEngine
             return Vector3.FromNumerics(Numerics.Vector3.Transform(point.ToNumerics(), rotation.ToNumerics()));
         }
 
-        // Degrees in 0..360, in Unity's order (z, then x, then y).
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 f = this * Vector3.forward;
-                Vector3 u = this * Vector3.up;
-                Vector3 r = this * Vector3.right;
-                float ex = (float)Math.Asin(Math.Clamp(-f.y, -1f, 1f));
-                float ey;
-                float ez;
-                if (Math.Abs(f.y) < 0.9999f)
-                {
-                    ey = (float)Math.Atan2(f.x, f.z);
-                    ez = (float)Math.Atan2(r.y, u.y);
-                }
-                else
-                {
-                    ey = (float)Math.Atan2(-r.z, r.x);
-                    ez = 0f;
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
-        }
-
-        private static float Degrees(float radians)
-        {
-            float degrees = radians * Mathf.Rad2Deg % 360f;
-            // Adding 0 turns -0 into 0.
-            return degrees < 0f ? degrees + 360f : degrees + 0f;
-        }
-
         internal Quaternion Normalized()
         {
             Numerics.Quaternion q = ToNumerics();
@@ -348,7 +311,6 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92f, 0.016f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         // Approximate, like Vector3's ==.
         public static bool operator ==(Color c, Color d)
@@ -384,7 +346,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         // Halves go to the even neighbour, as in Unity.
         public static float Round(float f)
