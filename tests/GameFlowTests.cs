@@ -147,14 +147,18 @@ namespace OBROVIK.Tests
         {
             Play();
             GameObject oldGame = Find("GAME");
-            Run("click GAME CallEventRestartLevel", "wait 0.1");
+            Run("key O", "click GAME CallEventRestartLevel", "wait 0.1");
             Assert.True(oldGame == null);
             Assert.Equal("level", SceneManager.GetActiveScene().name);
             Assert.Equal(GameManager.GameManagerStatus.CUTSCENE, Game.currentStatus);
+            Play();
+            Run("key Mouse0");
+            Assert.Equal(5, Player.GetComponentInChildren<Shotgun>().ammo);
 
-            Run("click GAME CallEventGoToMenuScene");
+            Run("key O", "click GAME CallEventGoToMenuScene");
             Assert.Equal("menu", SceneManager.GetActiveScene().name);
             Assert.NotNull(Engine.FindPath("menu"));
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace OBROVIK {
 
     void GoToMenuScene() {
       // Loads build index 0, so the menu scene must stay first in the build settings list.
+      Time.timeScale = 1f;
       SceneManager.LoadScene(0);
     }
 

@@ -26,6 +26,7 @@ namespace OBROVIK {
     /// </summary>
     private void RestartLevel() {
       string sceneName = SceneManager.GetActiveScene().name;
+      Time.timeScale = 1f;
       SceneManager.LoadScene(sceneName);
     }
 
