@@ -207,7 +207,7 @@ namespace OBROVIK.Tests
             Run("enter swarm_trigger/triggers_container/trigger01", "wait 0.5");
             Assert.False(Find("swarm_trigger/triggers_container/trigger01").activeSelf);
             SwarmMonster[] monsters = Find("swarm_trigger/swarm_monsters/monsters_container").GetComponentsInChildren<SwarmMonster>();
-            Assert.Equal(4, monsters.Length);
+            Assert.Equal(5, monsters.Length);
 
             SwarmMonster first = monsters[0];
             Event(first, "spawn_done");

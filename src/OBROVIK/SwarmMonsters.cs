@@ -77,9 +77,9 @@ namespace OBROVIK
         private void SpawnMonster()
         {
             monsters[currentMonster].SetActive(true);
-            // The index wraps to 0 only after it equals currentWaveMonsters. With firstWave = 5 it
-            // runs 0, 1, 2, 3, 4, 5 and then 0.
-            currentMonster = currentMonster == currentWaveMonsters ? 0 : (currentMonster + 1);
+            // The index wraps to 0 only after the last pooled creature, so each of the
+            // numberOfMonsters calls releases a different one.
+            currentMonster = currentMonster == numberOfMonsters - 1 ? 0 : (currentMonster + 1);
         }
         #region IEnemy Implementation
 
