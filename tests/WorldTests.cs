@@ -133,6 +133,8 @@ namespace OBROVIK.Tests
             Assert.True(scene.boss01.gameObject.activeSelf && scene.dog.gameObject.activeSelf);
             Assert.False(scene.boss01.DEBUG || scene.dog.DEBUG);
             Assert.True(scene.dog.transform.position.y > -1);
+            Assert.True(scene.boss01.transform.position.y > -1);
+            Assert.True(Find("jail/characters_container/m01").activeSelf);
             Assert.Null(Engine.FindPath("street_gate01/trigger_open_gate"));
         }
 

@@ -193,8 +193,8 @@ namespace OBROVIK
 		}
 
 		/// <summary>
-		/// Skipping the scene before it finishes brings the boss and dog in directly. The dog is
-		/// raised by 10 here, and the boss is not.
+		/// Skipping the scene before it finishes brings the boss and dog in directly, each raised
+		/// by 10 here, and shows the jail's m01 as "finish" does.
 		/// </summary>
 		public override void End ( string sceneName = null )
 		{
@@ -204,11 +204,13 @@ namespace OBROVIK
 
 			if (!isFinished) {
 				outLight.enabled = true;
+				boss01.transform.Translate( 0, 10, 0 );
 				boss01.gameObject.SetActive (true);
 				boss01.ForceInit();
 				dog.transform.Translate( 0, 10, 0 );
 				dog.gameObject.SetActive( true );
 				dog.ForceInit();
+				jail.SetActive( true );
 				isFinished = true;
 
 				// quickies
