@@ -34,12 +34,19 @@ namespace OBROVIK.Tests
             Player.CallEventPlayerSetScore(12);
             Run("wait 3.5");
             Assert.Equal("000012", Shown("HUD/score_counter"));
+            Get<UICounter>("HUD/score_counter").SetValue("99", true);
+            Player.CallEventPlayerSetScore(5);
+            Run("wait 2.5");
+            Assert.Equal("000104", Shown("HUD/score_counter"));
 
             UICounter ammo = Get<UICounter>("HUD/current_ammo_counter");
-            ammo.SetValue("10", true);
-            ammo.SetValue("9");
-            Run("wait 0.5");
-            Assert.Equal("009", Shown("HUD/current_ammo_counter"));
+            foreach (string[] roll in new[] { new[] { "100", "99", "099" }, new[] { "10", "5", "005" }, new[] { "12", "12", "012" }, new[] { "12", "10", "010" } })
+            {
+                ammo.SetValue(roll[0], true);
+                ammo.SetValue(roll[1]);
+                Run("wait 2.5");
+                Assert.Equal(roll[2], Shown("HUD/current_ammo_counter"));
+            }
         }
 
         [Fact]

@@ -97,8 +97,9 @@ namespace OBROVIK {
       }
       else {
         // Only the last digit starts stepping; carries reach the others. RollComplete stops every
-        // roll once the shown digits equal currentValue.
+        // roll once the shown digits equal currentValue, at once when they already do.
         mainCounter.StartRoll();
+        RollComplete(numberOfVals - 1);
       }
       
 

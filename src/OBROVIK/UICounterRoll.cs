@@ -96,12 +96,13 @@ namespace OBROVIK {
           return;
         }
 
-        // A main digit that has just wrapped (to 0 forward, 9 backwards) starts its sibling.
-        if (cProp.sibling != null) {
+        // A main digit still rolling and about to wrap (9 forward, 0 backwards) starts its sibling
+        // with its next step, as StartRoll does for the first one.
+        if (wait == false && cProp.sibling != null) {
           if (cProp.backwards) {
-            if (cvIndex == numValues - 1) cProp.sibling.StartRoll();
+            if (cvIndex == 0) cProp.sibling.StartRoll();
           }
-          else if (cvIndex == 0) {
+          else if (cvIndex == numValues - 1) {
             cProp.sibling.StartRoll();
           }
         }
