@@ -40,6 +40,7 @@ namespace OBROVIK.Tests
             Run("key R");
             Assert.Equal(6, TheShotgun.ammo);
             Assert.Equal(6, TheShotgun.totalAmmo);
+            Assert.Equal(("006", "006"), (Shown("HUD/current_ammo_counter"), Shown("HUD/total_ammo_counter")));
             Assert.Contains("reload", Arms.triggers);
             Event(Arms, "open_barrels");
             Event(Arms, "do_reload");

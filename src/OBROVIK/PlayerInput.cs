@@ -45,8 +45,10 @@ namespace OBROVIK
 			if (Input.GetKeyUp (KeyCode.Mouse0))
 				playerMaster.CallEventStopFireWeapon (weapon);
 
-			if (Input.GetKeyDown (KeyCode.R))
+			if (Input.GetKeyDown (KeyCode.R)) {
 				playerMaster.CallEventReloadWeapon (weapon);
+				playerMaster.CallEventAddAmmo (weapon);	// the counters show the reloaded ammo
+			}
 
 			if (Input.GetKeyDown (KeyCode.Alpha1))
 				playerMaster.CallEventChangeWeapon (GetComponentInChildren <Shotgun>());
