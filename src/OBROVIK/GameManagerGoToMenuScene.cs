@@ -21,8 +21,8 @@ namespace OBROVIK {
     }
 
     void GoToMenuScene() {
-      // Loads build index 0, so the menu scene must stay first in the build settings list.
       Time.timeScale = 1f;
+      // Loads build index 0, so the menu scene must stay first in the build settings list.
       SceneManager.LoadScene(0);
     }
 

@@ -12,7 +12,6 @@ namespace OBROVIK
         public int firstWave;
         public int secondWave;
 
-        private int currentWaveMonsters;
         private int numberOfMonsters;
         private int monstersAlive;
         private int currentMonster;
@@ -30,7 +29,6 @@ namespace OBROVIK
             numberOfMonsters = firstWave + secondWave;
             monsters = new GameObject[numberOfMonsters];
             PoolMonsters();
-            currentWaveMonsters = firstWave;
             monstersAlive = numberOfMonsters;
         }
 
