@@ -123,17 +123,24 @@ namespace OBROVIK.Tests
             Assert.True(scene.dog.GetComponent<UnityEngine.AI.NavMeshAgent>().hasPath);
         }
 
-        [Fact]
-        public void SkippingTheJailCutsceneStartsTheBossAndDogAsWell()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SkippingTheJailCutsceneStartsTheBossAndDogAsWell(bool afterTheIntros)
         {
             Play();
-            Run("enter street_gate01/trigger_open_gate", "enter street_gate01/trigger_close_gate", "key Escape", "wait 0.1");
+            Run("enter street_gate01/trigger_open_gate", "enter street_gate01/trigger_close_gate");
             CutScene02 scene = Get<CutScene02>("cutscene02");
+            if (afterTheIntros)
+            {
+                Run("event jail door_bang_done", "wait 2.1", "event jail door_bang_done", "wait 2.1", "event cutscene02 cam_mount02_done");
+            }
+            Run("key Escape", "wait 0.1");
             Assert.Equal(GameManager.GameManagerStatus.PLAYING, Game.currentStatus);
             Assert.True(scene.boss01.gameObject.activeSelf && scene.dog.gameObject.activeSelf);
             Assert.False(scene.boss01.DEBUG || scene.dog.DEBUG);
-            Assert.True(scene.dog.transform.position.y > -1);
-            Assert.True(scene.boss01.transform.position.y > -1);
+            Assert.InRange(scene.dog.transform.position.y, -1, 1);
+            Assert.InRange(scene.boss01.transform.position.y, -1, 1);
             Assert.True(Find("jail/characters_container/m01").activeSelf);
             Assert.Null(Engine.FindPath("street_gate01/trigger_open_gate"));
         }

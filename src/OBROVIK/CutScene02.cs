@@ -194,7 +194,7 @@ namespace OBROVIK
 
 		/// <summary>
 		/// Skipping the scene before it finishes brings the boss and dog in directly, each raised
-		/// by 10 here, and shows the jail's m01 as "finish" does.
+		/// by 10 here unless its intro already raised it, and shows the jail's m01 as "finish" does.
 		/// </summary>
 		public override void End ( string sceneName = null )
 		{
@@ -204,10 +204,12 @@ namespace OBROVIK
 
 			if (!isFinished) {
 				outLight.enabled = true;
-				boss01.transform.Translate( 0, 10, 0 );
+				if (!boss01.gameObject.activeSelf)
+					boss01.transform.Translate( 0, 10, 0 );
 				boss01.gameObject.SetActive (true);
 				boss01.ForceInit();
-				dog.transform.Translate( 0, 10, 0 );
+				if (!dog.gameObject.activeSelf)
+					dog.transform.Translate( 0, 10, 0 );
 				dog.gameObject.SetActive( true );
 				dog.ForceInit();
 				jail.SetActive( true );
