@@ -152,7 +152,10 @@ namespace OBROVIK.Tests
             Play();
             M04 m04 = Get<M04>("m04_window");
             Material pane = Get<Renderer>("m04_window/window_ref/emission_mesh").material;
-            Run("move -20 0.5 14", "enter m04_window/trigger");
+            Run("move -20 0.5 14", "enter m04_window/trigger", "wait 0.2", "exit m04_window/trigger", "wait 1.5");
+            Assert.DoesNotContain("Show", Triggers(m04));
+            Assert.Equal(Color.black, pane.GetColor("_EmissionColor"));
+            Run("enter m04_window/trigger");
             Assert.Equal(Color.yellow, pane.GetColor("_EmissionColor"));
             Run("wait 0.5");
             Assert.Contains("Show", Triggers(m04));

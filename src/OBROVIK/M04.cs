@@ -165,6 +165,12 @@ namespace OBROVIK
                     Invoke("TurnLightsOff", 0.3f);
                     Hide();
                 }
+                else if (!isDead)
+                {
+                    // Left before the delayed Show ran: it is cancelled and the lights go off.
+                    CancelInvoke();
+                    TurnLightsOff();
+                }
             }
         }
         #endregion
