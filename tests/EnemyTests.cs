@@ -248,6 +248,7 @@ namespace OBROVIK.Tests
             Assert.False(Find("m01(Clone)").activeSelf);
 
             Run("event spawn_door door_opened");
+            Get<SpawnDoor>("spawn_door").DoEnemyAction("hit_player");
             Assert.True(Find("m01(Clone)").activeSelf);
             Assert.Contains("Close", Triggers(Get<SpawnDoor>("spawn_door")));
             Run("event spawn_door door_closed");

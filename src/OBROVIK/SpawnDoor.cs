@@ -128,7 +128,7 @@ namespace OBROVIK
 		public void DoEnemyAction(string action)
 		{
 			// check if it's defeated
-			if (action == "die" || enemy != null)
+			if (action == "die" && enemy != null)
 			{
 				// The enemy is returned to the spawn point and disabled rather than destroyed, so
 				// it can be reused.
