@@ -54,6 +54,8 @@ namespace OBROVIK.Tests
             Assert.False(m01.gameObject.activeSelf);
             Assert.Equal(Find("spawn_door/enemy_pos").transform.position, m01.transform.position);
             Assert.True(Shown(m01, "m01_head_mesh"));
+            Assert.True(m01.GetComponent<Animator>().enabled);
+            Assert.True(Util.FindChild(m01.transform, "m01_spine02").GetComponent<Collider>().enabled);
         }
 
         [Fact]

@@ -344,6 +344,7 @@ namespace OBROVIK {
 			anim.ResetTrigger(dieToAsh);
 			anim.StopPlayback();
 			anim.Rebind();
+			anim.enabled = true;
 			
 			if(navAgent != null)
 			{
@@ -356,6 +357,7 @@ namespace OBROVIK {
 				foreach(Rigidbody r in ragDoll)
 				{
 					r.isKinematic = true;
+					r.transform.GetComponent<Collider>().enabled = true;
 					
 					r.transform.GetComponent<EnemyHittable>().SetListener(this);
 				}
