@@ -119,10 +119,19 @@ namespace OBROVIK.Tests
         public void HealthReachingZeroOrTheTestKeyEndsTheGame()
         {
             Play();
+            Run("enter monster_spawner/spawn_trigger", "wait 0.05");
             Get<Bullet>("bullet").bulletPower = 100;
             Run("enter bullet");
             Assert.True(Player.isDead);
             AssertGameOver();
+
+            Run("wait 0.05", "key Escape");
+            Event(Get<M03>("chophouse/m03"), "do_attack");
+            M02 m02 = Get<M02>("m02(Clone)");
+            Event(m02, "do_attack");
+            Event(m02, "attack_done");
+            Run("wait 0.1");
+            Assert.Empty(Engine.errors);
         }
 
         [Fact]

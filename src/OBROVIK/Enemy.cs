@@ -293,8 +293,8 @@ namespace OBROVIK {
 		}
 		
 		/// <summary>
-		/// Called from animation events. "do_attack" assumes playerMaster is still set, because
-		/// Update clears it when the player dies.
+		/// Called from animation events. "do_attack" hurts nobody once Update has cleared
+		/// playerMaster on the player's death.
 		/// </summary>
 		public virtual void OnAnimationEvent(string action)
 		{
@@ -304,7 +304,8 @@ namespace OBROVIK {
 					isHitting = false;
 					break;
 				case "do_attack":
-					playerMaster.CallEventPlayerHealthDeduction(attackPower);
+					if(playerMaster != null)
+						playerMaster.CallEventPlayerHealthDeduction(attackPower);
 					audioSource.PlayOneShot(attackAudioClip);
 					break;
 				case "attack_done":

@@ -57,10 +57,10 @@ namespace OBROVIK
 
         public override void Update()
         {
-            // In close mode the base AI chases and attacks. In ranged mode this method handles the
-            // retreat and the throw.
+            // In close mode the base AI chases and attacks, and lets go of a dead player. In ranged
+            // mode this method handles the retreat and the throw.
             if (isCloseAttack) base.Update();
-            else
+            else if (playerMaster != null)
             {
                 // Beyond launchDistance (default 8) it stops and throws. Closer than that, it runs
                 // back toward spawnOrigin to open the gap.
@@ -114,7 +114,8 @@ namespace OBROVIK
                     if (isCloseAttack)
                     {
                         audioSource.PlayOneShot(attackAudioClip);
-                        playerMaster.transform.GetComponent<PlayerMaster>().CallEventPlayerHealthDeduction(attackPower);
+                        if (playerMaster != null)
+                            playerMaster.transform.GetComponent<PlayerMaster>().CallEventPlayerHealthDeduction(attackPower);
                     }
                     else
                     {
