@@ -127,6 +127,8 @@ namespace OBROVIK.Tests
             Assert.False(Shown(m02, "m02_head_mesh"));
             Rigidbody spine = Util.FindChild(m02.transform, "m02_spine02").GetComponent<Rigidbody>();
             Assert.Equal(new[] { Vector3.forward * 1000 }, spine.forces);
+            m02.DoHittableExplosion(100, m02.transform.position, 5, 1, ForceMode.Force);
+            Assert.Empty(spine.explosionForces);
         }
 
         [Fact]
@@ -226,6 +228,10 @@ namespace OBROVIK.Tests
             Hit(first.gameObject, "swarm_monster_head", 1);
             Assert.False(Util.FindChild(first.transform, "swarm_monster_root").GetComponent<Rigidbody>().isKinematic);
             Assert.Equal(4, Field<int>(Get<SwarmMonsters>("swarm_trigger/swarm_monsters"), "monstersAlive"));
+            first.DoHittableExplosion(100, first.transform.position, 5, 1, ForceMode.Force);
+            monsters[1].DoHittableExplosion(100, monsters[1].transform.position, 5, 1, ForceMode.Force);
+            Assert.False(monsters[1].GetComponent<Animator>().enabled);
+            Assert.Equal(3, Field<int>(Get<SwarmMonsters>("swarm_trigger/swarm_monsters"), "monstersAlive"));
         }
 
         [Fact]

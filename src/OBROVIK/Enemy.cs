@@ -460,10 +460,13 @@ namespace OBROVIK {
 
 		/// <summary>
 		/// Ragdolls the body from any explosion without checking remaining health, and marks the
-		/// enemy dead without a drop item or listener call.
+		/// enemy dead without a drop item or listener call. A dead enemy ignores it.
 		/// </summary>
 		public virtual void DoHittableExplosion(float explosionPower, Vector3 pos, float radius, float upm, ForceMode force)
 		{
+			if(isDead)
+				return;
+
 			health -= Mathf.FloorToInt(explosionPower);
 
 			anim.StopPlayback();

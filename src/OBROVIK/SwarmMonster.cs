@@ -164,7 +164,10 @@ namespace OBROVIK
 
         public void DoHittableExplosion(float explosionPower, Vector3 pos, float radius, float upm, ForceMode force)
         {
+            if (isDead) return;
+
             anim.StopPlayback();
+            anim.enabled = false;
             bloodPS.EmitBlood(2);
 
             if (nav != null)
