@@ -224,7 +224,7 @@ namespace OBROVIK.Example
         }
 
         /// <summary>
-        /// A rolling counter: each roll shows its digit in valA, with valB one roll height above.
+        /// A rolling counter: each roll shows its digit in valA, with valB one roll height away.
         /// </summary>
         static UICounter Counter(Transform parent, string name, int rolls)
         {

@@ -40,6 +40,11 @@ namespace OBROVIK.Tests
             Assert.Equal("000104", Shown("HUD/score_counter"));
 
             UICounter ammo = Get<UICounter>("HUD/current_ammo_counter");
+            ammo.SetValue("12", true);
+            ammo.SetValue("11");
+            Run("wait 0.1");
+            Transform last = Find("HUD/current_ammo_counter/roll2").transform;
+            Assert.Equal(last.Find("valA").GetComponent<RectTransform>().anchoredPosition.y - 30, last.Find("valB").GetComponent<RectTransform>().anchoredPosition.y, 3);
             foreach (string[] roll in new[] { new[] { "100", "99", "099" }, new[] { "10", "5", "005" }, new[] { "12", "12", "012" }, new[] { "12", "10", "010" } })
             {
                 ammo.SetValue(roll[0], true);
@@ -47,6 +52,24 @@ namespace OBROVIK.Tests
                 Run("wait 2.5");
                 Assert.Equal(roll[2], Shown("HUD/current_ammo_counter"));
             }
+
+            UICounter early = new GameObject("early_counter").AddComponent<UICounter>();
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject roll = new GameObject("roll" + i);
+                roll.transform.parent = early.transform;
+                roll.AddComponent<UICounterRoll>();
+                foreach (string val in new[] { "valA", "valB" })
+                {
+                    GameObject text = new GameObject(val);
+                    text.transform.parent = roll.transform;
+                    text.AddComponent<UnityEngine.UI.Text>();
+                    text.AddComponent<RectTransform>();
+                }
+            }
+            early.Setup(new UICounterProperties { value = "7" });
+            Run("wait 0.02");
+            Assert.Equal("07", Shown("early_counter"));
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace OBROVIK {
       counterVals = GetComponentsInChildren<UICounterRoll>();
       numberOfVals = counterVals.Length;
       mainCounter = counterVals[counterVals.Length - 1]; // the last number in the value order
+      if (cProp.value != null) Setup(cProp);
     }
 
     void Update() {
@@ -33,7 +34,8 @@ namespace OBROVIK {
 
 
     /// <summary>
-    /// If this runs before Start, counterVals is still null, so only the value is stored.
+    /// If this runs before Start, counterVals is still null, so only the properties are stored and
+    /// Start applies them.
     /// </summary>
     public void Setup(UICounterProperties prop) {
       cProp = prop; // so all values get the same properties

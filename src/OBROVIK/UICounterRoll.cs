@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 namespace OBROVIK {
   /// <summary>
-  /// Shows one digit with two texts: valA holds the shown digit and valB, one roll height above,
-  /// the next one. A step slides both by one height.
+  /// Shows one digit with two texts: valA holds the shown digit and valB, one roll height away on
+  /// the side it rolls in from, the next one. A step slides both by one height.
   /// </summary>
   public class UICounterRoll : MonoBehaviour {
     private Text textA;
@@ -114,7 +114,7 @@ namespace OBROVIK {
       normalizedValue = currentTime / timeOfTravel;
       updatePos = Vector3.Lerp(startYPos, endYPos, normalizedValue);
       rectA.anchoredPosition = updatePos;
-      updatePos.y += rollHeight;
+      updatePos.y -= endYPos.y;
       rectB.anchoredPosition = updatePos;
     }
 
@@ -123,7 +123,7 @@ namespace OBROVIK {
       textB.text = values[nvIndex].ToString();
       updatePos = startYPos;
       rectA.anchoredPosition = updatePos;
-      updatePos.y += rollHeight;
+      updatePos.y -= endYPos.y;
       rectB.anchoredPosition = updatePos;
     }
 
