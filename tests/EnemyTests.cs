@@ -83,6 +83,8 @@ namespace OBROVIK.Tests
 
             Hit(m01.gameObject, "m01_head", 1);
             Assert.Contains("Die", Triggers(m01));
+            Run("wait 2.1");
+            Assert.Equal(new Dictionary<int, float> { { 0, 1f }, { 1, 0f } }, m01.GetComponent<Animator>().layerWeights);
         }
 
         [Fact]
@@ -148,6 +150,8 @@ namespace OBROVIK.Tests
             Hit(m03.gameObject, "m03_head", 1);
             Assert.Contains("Die", Triggers(m03));
             Assert.False(Shown(m03, "m03_eyes_mesh"));
+            m03.ResetEnemy();
+            Assert.Equal(new Dictionary<int, float> { { 0, 1f }, { 1, 0f } }, m03.GetComponent<Animator>().layerWeights);
         }
 
         [Fact]

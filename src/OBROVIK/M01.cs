@@ -210,6 +210,8 @@ namespace OBROVIK {
 			}
 
 			navAgent.stoppingDistance = 3;
+			anim.SetLayerWeight(0, 1);
+			anim.SetLayerWeight(1, 0);
 		}
 	}
 }

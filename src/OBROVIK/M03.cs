@@ -219,6 +219,7 @@ namespace OBROVIK
             navAgent.stoppingDistance = 3f;
 
             anim.SetLayerWeight(0, 1f);
+            anim.SetLayerWeight(1, 0f);
         }
     }
     
