@@ -54,6 +54,9 @@ namespace OBROVIK {
 
 		public override void Update()
 		{
+			if(isDead)
+				return;
+
 			// Distance is measured from the origin, not from the swarm, so the chase ends whenever
 			// the player moves away from the origin.
 			if(Vector3.Distance(originPos, playerMaster.transform.position) < minPlayerDistance)
@@ -153,7 +156,7 @@ namespace OBROVIK {
 
 		public override void DoEnemyAction (string action)
 		{
-			if(action == "hit_player")
+			if(action == "hit_player" && !isDead)
 				playerMaster.TakeFliesAttack(attackPower, this);
 		}
 
