@@ -55,7 +55,7 @@ namespace OBROVIK.Example
         {
             GameObject m01 = Make(parent, name);
             Transform root = Body(m01, "m01");
-            Loose(root.Find("head_mount"), "m01_asset_mesh", true);
+            Loose(root.Find("head_mount"), "m01_asset_mesh", false);
             Loose(root.Find("weapon_mount"), "m01_weapon_mesh", false);
             m01.Add<M01>(m => { m.hasWeapon = hasWeapon; m.attackPower = 10; m.scorePoints = 10; });
             return m01;
@@ -65,7 +65,7 @@ namespace OBROVIK.Example
         {
             GameObject m02 = Make(parent, name);
             Transform root = Body(m02, "m02");
-            Loose(root.Find("head_mount"), "m02_asset_mesh", true);
+            Loose(root.Find("head_mount"), "m02_asset_mesh", false);
             GameObject sickle = Make(root.Find("weapon_mount"), "m02_weapon_mesh");
             sickle.Add<Rigidbody>(r => r.isKinematic = true);
             sickle.Add<MeshCollider>(c => c.isTrigger = true);

@@ -194,7 +194,7 @@ namespace OBROVIK {
 			hatMesh.SetParent(headMount);
 			hatMesh.position = headMount.position;
 			hatMesh.rotation = headMount.rotation;
-			hatMesh.GetComponent<MeshCollider>().enabled = true;
+			hatMesh.GetComponent<MeshCollider>().enabled = false;
 			hatMesh.GetComponent<Rigidbody>().isKinematic = true;
 
 			if(weaponMesh != null)

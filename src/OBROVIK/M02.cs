@@ -226,11 +226,12 @@ namespace OBROVIK
             hatMesh.SetParent(headMount);
             hatMesh.position = headMount.position;
             hatMesh.rotation = headMount.rotation;
-            hatMesh.GetComponent<MeshCollider>().enabled = true;
+            hatMesh.GetComponent<MeshCollider>().enabled = false;
             hatMesh.GetComponent<Rigidbody>().isKinematic = true;
 
             weapon.ResetWeapon();
             navAgent.stoppingDistance = 3f;
+            isCloseAttack = true;
 
             anim.SetLayerWeight(0, 1f);
         }
