@@ -58,7 +58,7 @@ namespace OBROVIK
         public override void Update()
         {
             // In close mode the base AI chases and attacks, and lets go of a dead player. In ranged
-            // mode this method handles the retreat and the throw.
+            // mode, while it still holds the player, this method handles the retreat and the throw.
             if (isCloseAttack) base.Update();
             else if (playerMaster != null)
             {
