@@ -68,11 +68,11 @@ namespace OBROVIK {
 		/// <summary>
 		/// Animator parameter hashes; the names must match the controller's parameters exactly.
 		/// </summary>
-		protected int idleToAsh = Animator.StringToHash("Idle");
-		protected int runToAsh = Animator.StringToHash("Run");
-		protected int attackToAsh = Animator.StringToHash("Attack");
-		protected int hitToAsh = Animator.StringToHash("Hit");
-		protected int dieToAsh = Animator.StringToHash("Die");
+		protected int idleToHash = Animator.StringToHash("Idle");
+		protected int runToHash = Animator.StringToHash("Run");
+		protected int attackToHash = Animator.StringToHash("Attack");
+		protected int hitToHash = Animator.StringToHash("Hit");
+		protected int dieToHash = Animator.StringToHash("Die");
 
 		public virtual void Start()
 		{
@@ -199,7 +199,7 @@ namespace OBROVIK {
 			//If the character died, the zombie isn't valid
 			if(playerMaster.isDead)
 			{
-				anim.SetTrigger(idleToAsh);
+				anim.SetTrigger(idleToHash);
 				playerMaster = null;
 				return;
 			}
@@ -213,7 +213,7 @@ namespace OBROVIK {
 					ResetBools();
 
 					isAttacking = true;
-					anim.SetTrigger(attackToAsh);
+					anim.SetTrigger(attackToHash);
 				}
 			}
 			//Else, chase the player
@@ -229,7 +229,7 @@ namespace OBROVIK {
 						ResetBools();
 
 						isRunning = true;
-						anim.SetBool(runToAsh, isRunning);
+						anim.SetBool(runToHash, isRunning);
 					}
 
 					navAgent.SetDestination(playerMaster.transform.position);
@@ -286,7 +286,7 @@ namespace OBROVIK {
 			ResetBools();
 			
 			isHitting = true;
-			anim.SetTrigger(hitToAsh);
+			anim.SetTrigger(hitToHash);
 			
 			if(navAgent != null)
 				navAgent.isStopped = true;
@@ -323,10 +323,10 @@ namespace OBROVIK {
 			isAttacking = false;
 			isHitting = false;
 			
-			anim.SetBool(idleToAsh, isIdle);
-			anim.SetBool(runToAsh, isRunning);
-			anim.ResetTrigger(attackToAsh);
-			anim.ResetTrigger(hitToAsh);
+			anim.SetBool(idleToHash, isIdle);
+			anim.SetBool(runToHash, isRunning);
+			anim.ResetTrigger(attackToHash);
+			anim.ResetTrigger(hitToHash);
 		}
 		
 		protected void CallListener()
@@ -342,7 +342,7 @@ namespace OBROVIK {
 		public virtual void ResetEnemy(Transform toPos = null)
 		{
 			ResetBools();
-			anim.ResetTrigger(dieToAsh);
+			anim.ResetTrigger(dieToHash);
 			anim.StopPlayback();
 			anim.Rebind();
 			anim.enabled = true;
@@ -384,7 +384,7 @@ namespace OBROVIK {
 		
 		public virtual void Die()
 		{
-			anim.SetTrigger(dieToAsh);
+			anim.SetTrigger(dieToHash);
 			anim.StopPlayback();
 			// Turning off the Animator lets the ragdoll rigidbodies take over the pose.
 			anim.enabled = false;

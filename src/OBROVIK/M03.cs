@@ -57,8 +57,8 @@ namespace OBROVIK
             // secondary weapon to the left hand.
             if (isSecondaryAttack && secondaryWeapon != null)
             {
-                attackToAsh = Animator.StringToHash("Attack2");
-                runToAsh = Animator.StringToHash("Run2");
+                attackToHash = Animator.StringToHash("Attack2");
+                runToHash = Animator.StringToHash("Run2");
                 SwapWeapon(secondaryWeapon, "l");
             }
 

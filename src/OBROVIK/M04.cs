@@ -63,7 +63,7 @@ namespace OBROVIK
                     {
                         ResetBools();
                         isAttacking = true;
-                        anim.SetTrigger(attackToAsh);
+                        anim.SetTrigger(attackToHash);
                     }
                 }
             }
@@ -109,7 +109,7 @@ namespace OBROVIK
             // Resets the aim rotation so the death and hide animations start from the window's
             // facing.
             model.rotation = transform.rotation;
-            anim.SetTrigger(dieToAsh);
+            anim.SetTrigger(dieToHash);
 
             var noise = fliesPS.noise;
             // A noise range of 10 to -10 scatters the flies that are left while emission stops.

@@ -23,7 +23,7 @@ namespace OBROVIK
         /// <summary>
         /// The trigger hash is cached so the animator is not looked up by string on every shot.
         /// </summary>
-        int shootToAsh = Animator.StringToHash("Shoot");
+        int shootToHash = Animator.StringToHash("Shoot");
 
         void Start()
         {
@@ -107,8 +107,8 @@ namespace OBROVIK
 			firePS.Emit(1);
 			// Resetting first prevents a trigger left over from a quick previous shot firing the
 			// effect twice.
-			FXAnim.ResetTrigger(shootToAsh);
-			FXAnim.SetTrigger(shootToAsh);
+			FXAnim.ResetTrigger(shootToHash);
+			FXAnim.SetTrigger(shootToHash);
         }
 
         /// <summary>
