@@ -8,7 +8,7 @@ namespace OBROVIK {
 
 
     void OnEnable() {
-      SetInitialPreferences();
+      SetInitialReferences();
       gameManager.MenuToggleEvent += new GameManager.GameManagerEventHandler(TogglePlayerController);
     }
 
@@ -16,7 +16,7 @@ namespace OBROVIK {
       gameManager.MenuToggleEvent -= new GameManager.GameManagerEventHandler(TogglePlayerController);
     }
 
-    void SetInitialPreferences() {
+    void SetInitialReferences() {
       gameManager = GetComponent<GameManager>();
     }
 

@@ -20,7 +20,7 @@ namespace OBROVIK
 		/// </summary>
 		void OnEnable()
 		{
-			SetInitialPreferences ();
+			SetInitialReferences ();
 			SetUI ();
 			playerMaster.EventPlayerPause += PausePlayer;
 		}
@@ -30,7 +30,7 @@ namespace OBROVIK
 			playerMaster.EventPlayerPause -= PausePlayer;
 		}
 
-		void SetInitialPreferences()
+		void SetInitialReferences()
 		{
 			playerMaster = GetComponent< PlayerMaster >();
 		}

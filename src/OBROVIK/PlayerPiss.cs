@@ -17,7 +17,7 @@ namespace OBROVIK
 
 		void OnEnable()
 		{
-			SetInitialPreferences ();
+			SetInitialReferences ();
 			SetUI ();
 			playerMaster.EventPlayerPissDeduction 	+= DeductPiss;
 			playerMaster.EventPlayerPissIncrease 	+= IncreasePiss;
@@ -32,7 +32,7 @@ namespace OBROVIK
 			CancelInvoke ("DamagePiss");
 		}
 
-		void SetInitialPreferences()
+		void SetInitialReferences()
 		{
 			playerMaster				  			= GetComponent <PlayerMaster>();
 		}
