@@ -157,7 +157,7 @@ namespace OBROVIK
 					fly.Attack();
 					break;
 				case "blowfly_attack":
-					inkeeper.StartStartFall ();
+					inkeeper.StartFall ();
 					break;
 
 				case "lookAround":

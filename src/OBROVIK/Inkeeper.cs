@@ -91,7 +91,7 @@ namespace OBROVIK {
 			tapMesh.parent = tapMount;
 		}
 
-		public void StartStartFall()
+		public void StartFall()
 		{
 			animator.SetTrigger("fall");
 		}
