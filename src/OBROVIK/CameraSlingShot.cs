@@ -2,16 +2,16 @@ using UnityEngine;
 
 namespace OBROVIK {
   public class CameraSlingShot : MonoBehaviour {
-    bool isSliging;
+    bool isSlinging;
     Vector3 initialPos;
     Vector3 fromPosition;
     float startTime;
     float duration;
 
     public void Sling(float power, float dur) {
-      if (isSliging == true) return;
+      if (isSlinging == true) return;
 
-      isSliging = true;
+      isSlinging = true;
       initialPos = transform.position;
       startTime = Time.time;
       duration = dur;
@@ -25,7 +25,7 @@ namespace OBROVIK {
     }
 
     void Update() {
-      if (isSliging == false) return;
+      if (isSlinging == false) return;
 
       float percentComplete = (Time.time - startTime) / duration;
 
@@ -34,7 +34,7 @@ namespace OBROVIK {
       // Lerp clamps at 1, so the exact start position is reached once dur has passed, and the
       // sling ends.
       if (transform.position == initialPos) {
-        isSliging = false;
+        isSlinging = false;
       }
     }
   }

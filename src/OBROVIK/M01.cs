@@ -45,7 +45,7 @@ namespace OBROVIK {
 			ragDoll = rootBone.GetComponentsInChildren<Rigidbody>();
 
 			//Remove the hat and weapon rigidbodies from the ragdoll
-			System.Collections.Generic.List<Rigidbody> ragRfs = new System.Collections.Generic.List<Rigidbody>();
+			System.Collections.Generic.List<Rigidbody> ragDollList = new System.Collections.Generic.List<Rigidbody>();
 
 			for(int i = 0; i < ragDoll.Length; i++)
 			{
@@ -57,10 +57,10 @@ namespace OBROVIK {
 				if(weaponMesh != null && name == weaponMesh.name)
 					continue;
 
-				ragRfs.Add(ragDoll[i]);
+				ragDollList.Add(ragDoll[i]);
 			}
 
-			ragDoll = ragRfs.ToArray();
+			ragDoll = ragDollList.ToArray();
 
 			// Runs last because base.Start needs rootBone, which is set above.
 			base.Start();

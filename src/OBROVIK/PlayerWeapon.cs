@@ -17,7 +17,7 @@ namespace OBROVIK
 		private Transform		weaponsContainer;
 		private Transform 		shotgunMount;
 		private Transform 		chainsawMount;
-		private bool 			isContinousFire;
+		private bool 			isContinuousFire;
 
 		[Header( "UI" )]
 		public UICounter totalAmmoCounter;
@@ -58,7 +58,7 @@ namespace OBROVIK
 		/// Continuous fire (chainsaw) refreshes the counters every frame while fuel is used up.
 		/// </summary>
 		void Update() {
-			if (isContinousFire) {
+			if (isContinuousFire) {
 				print ("asd");
 				SetUI ();		// chainsaw firing...shoot
 			}
@@ -175,7 +175,7 @@ namespace OBROVIK
 		/// <summary>
 		/// This restores holdWeapon, not the argument passed in.
 		/// </summary>
-		void RemountWeapon( Weapon waepon ) {
+		void RemountWeapon( Weapon weapon ) {
 			currentWeapon = holdWeapon;
 			
 			// find mount
@@ -183,11 +183,11 @@ namespace OBROVIK
 			switch (currentWeapon.type) {
 			case Weapon.WeaponType.SHOTGUN:
 				mount = shotgunMount;
-				isContinousFire = false;
+				isContinuousFire = false;
 				break;
 			case Weapon.WeaponType.CHAINSAW:
 				mount = chainsawMount;
-				isContinousFire = true;
+				isContinuousFire = true;
 				break;
 			default:
 				mount = shotgunMount;
@@ -203,7 +203,7 @@ namespace OBROVIK
 		}
 
 		/// <summary>
-		/// Sets isContinousFire from the weapon type. The canister and default cases leave the
+		/// Sets isContinuousFire from the weapon type. The canister and default cases leave the
 		/// earlier value unchanged.
 		/// </summary>
 		void MountWeapon( Weapon weapon ) {
@@ -220,11 +220,11 @@ namespace OBROVIK
 			switch (currentWeapon.type) {
 			case Weapon.WeaponType.SHOTGUN:
 				mount = shotgunMount;
-				isContinousFire = false;
+				isContinuousFire = false;
 				break;
 			case Weapon.WeaponType.CHAINSAW:
 				mount = chainsawMount;
-				isContinousFire = true;
+				isContinuousFire = true;
 				break;
 			case Weapon.WeaponType.CANISTER:
 				mount = chainsawMount;

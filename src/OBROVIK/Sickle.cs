@@ -12,15 +12,15 @@ namespace OBROVIK
         public int damagePower = 20;
 
         Rigidbody rb;
-        Collider weaponCcollider;
+        Collider weaponCollider;
         bool isThrown;
         Transform mount;
 
         void Start()
         {
             rb = GetComponent<Rigidbody>();
-            weaponCcollider = GetComponent<Collider>();
-            weaponCcollider.enabled = false;
+            weaponCollider = GetComponent<Collider>();
+            weaponCollider.enabled = false;
             mount = transform.parent;
         }
 
@@ -28,7 +28,7 @@ namespace OBROVIK
         {
             transform.parent = null;
             isThrown = true;
-            weaponCcollider.enabled = true;
+            weaponCollider.enabled = true;
             // Steps one unit back along local z, matching the negative force direction below.
             transform.Translate(0, 0, -1);
             rb.isKinematic = false;
@@ -41,7 +41,7 @@ namespace OBROVIK
             transform.parent = mount;
             rb.isKinematic = true;
             isThrown = false;
-            weaponCcollider.enabled = false;
+            weaponCollider.enabled = false;
             transform.position = mount.position;
             transform.rotation = mount.rotation;
             // Cancels the pending timed reset when a hit returns the sickle early.
