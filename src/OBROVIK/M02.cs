@@ -115,7 +115,7 @@ namespace OBROVIK
                     {
                         audioSource.PlayOneShot(attackAudioClip);
                         if (playerMaster != null)
-                            playerMaster.transform.GetComponent<PlayerMaster>().CallEventPlayerHealthDeduction(attackPower);
+                            playerMaster.CallEventPlayerHealthDeduction(attackPower);
                     }
                     else
                     {

@@ -40,7 +40,7 @@ namespace OBROVIK
 
             for (int i = 0; i < firstWave; i++)
             {
-                monster = Instantiate(Resources.Load("swarm_monster") as GameObject) as GameObject;
+                monster = Instantiate(Resources.Load("swarm_monster") as GameObject);
                 // Registering as listener is what lets each death decrement monstersAlive.
                 monster.transform.GetComponent<SwarmMonster>().SetListener(this);
                 monster.transform.parent = monstersContainer;
@@ -51,7 +51,7 @@ namespace OBROVIK
 
             for (int i = 0; i < secondWave; i++)
             {
-                monster = Instantiate(Resources.Load("swarm_monster") as GameObject) as GameObject;
+                monster = Instantiate(Resources.Load("swarm_monster") as GameObject);
                 monster.transform.GetComponent<SwarmMonster>().SetListener(this);
                 monster.transform.parent = monstersContainer;
                 monster.transform.position = monstersContainer.position;
