@@ -67,8 +67,7 @@ namespace OBROVIK
                 // while held.
                 anim["chainsaw_spin"].speed = 15;
             }
-            Transform t = shootFrom.parent;
-            Vector3 direction = t.forward;
+            Vector3 direction = shootFrom.parent.forward;
             bool debug = true;
             if (debug)
             {

@@ -47,8 +47,7 @@ namespace OBROVIK {
     void SetInitialReferences() {
       if (enemies == null) {
         enemies = new List<GameObject>();
-        GameObject [] cshs = GameObject.FindGameObjectsWithTag("Character");
-        foreach (GameObject g in cshs) {
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Character")) {
           enemies.Add(g);
         }
       }
@@ -72,7 +71,7 @@ namespace OBROVIK {
       sceneName = sn;
       // An unknown name gives null from the lookup, and reading sceneObject then throws.
       currentCutScene = (cutsceneList[sceneName] as CutScene).sceneObject;
-      //Then disable all enemy cshs so they won't shoot player while in cutscene
+      //Then disable all enemy characters so they won't shoot player while in cutscene
       foreach (GameObject g in enemies) {
         g.SetActive(false);
       }

@@ -52,8 +52,7 @@ namespace OBROVIK
                 ammo += toReload;
             }
             else {
-                int temp = totalAmmo;
-                ammo += temp;
+                ammo += totalAmmo;
                 totalAmmo = 0;
             }
         }

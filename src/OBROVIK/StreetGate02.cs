@@ -40,8 +40,7 @@ namespace OBROVIK
 					}
 					else
 					{
-						PlayerMaster player = col.transform.GetComponent<PlayerMaster>();
-						player.CallEventShowMessageUI(UIMessage);
+						col.transform.GetComponent<PlayerMaster>().CallEventShowMessageUI(UIMessage);
 					}
 				}
 			}
