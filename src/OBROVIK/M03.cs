@@ -180,8 +180,6 @@ namespace OBROVIK
                 // Moves animation to layer 1 and lets the boss close in to 1.6 instead of 3.
                 anim.SetLayerWeight(0, 0f);
                 anim.SetLayerWeight(1, 1f);
-                anim.SetLayerWeight(0, 0f);
-                anim.SetLayerWeight(1, 1f);
 
                 navAgent.stoppingDistance = 1.6f;
             }

@@ -34,8 +34,6 @@ namespace OBROVIK
                 enemy = (Instantiate(Resources.Load(enemyName), transform.position, transform.rotation) as GameObject).GetComponent<Enemy>();
                 enemy.Setup(this);
                 enemy.Disable();
-                enemy.Setup(this);
-                enemy.Disable();
             }
         }
 
