@@ -22,7 +22,7 @@ namespace OBROVIK
             audioSource = GetComponent<AudioSource>();
         }
 
-        // 显示
+        // Show
         public void PlayIntro()
         {
             this.anim.SetTrigger("intro");
@@ -34,26 +34,26 @@ namespace OBROVIK
             audioSource.Pause();
         }
 
-        // 攻击
+        // Attack
         public void Attack()
         {
             anim.SetTrigger("attack");
         }
 
-        // 攻击之后，开始飞
+        // After the attack, start flying
         public void StartFly()
         {
             anim.SetBool("flying", true);
             audioSource.Play();
         }
 
-        // 隐藏
+        // Hide
         public void Hide()
         {
             this.gameObject.SetActive(false);
         }
 
-        // 显示
+        // Show
         public void Show()
         {
             this.gameObject.SetActive(true);
