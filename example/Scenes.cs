@@ -125,7 +125,7 @@ namespace OBROVIK.Example
         #region Level
 
         /// <summary>
-        /// One of everything the jobs need. The HUD comes before the Player (its counters start
+        /// One of everything the scripts need. The HUD comes before the Player (its counters start
         /// first), the jail before cutscene02, and GAME's components last, once all they name exist.
         /// </summary>
         static void BuildLevel()

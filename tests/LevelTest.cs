@@ -99,7 +99,7 @@ namespace OBROVIK.Tests
             return shown;
         }
 
-        /// <summary>A private field of a script, where the job's result is kept nowhere else.</summary>
+        /// <summary>A private field of a script, where the result is kept nowhere else.</summary>
         protected static T Field<T>(object owner, string name)
         {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)
