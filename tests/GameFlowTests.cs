@@ -92,7 +92,7 @@ namespace OBROVIK.Tests
             Assert.True(Find("m04_window").activeSelf);
             Assert.True(Find("chophouse/m03").activeSelf);
             Assert.True(Get<ParticleSystem>("chophouse/fx_container/fire_ps").isPlaying);
-            Assert.True(Field<float>(Get<Chophouse>("chophouse"), "leftToExplode") > 0);
+            Assert.True(Field<float>(Get<Chophouse>("chophouse"), "timeSinceInit") > 0);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace OBROVIK.Tests
 
             Run("enter chophouse");
             Chophouse chophouse = Get<Chophouse>("chophouse");
-            chophouse.timeToExplode = Field<float>(chophouse, "leftToExplode") + 1;
+            chophouse.timeToExplode = Field<float>(chophouse, "timeSinceInit") + 1;
             Run("wait 0.05");
             Assert.True(Player.isDead);
             Assert.True(Find("HUD/game_over").activeSelf);

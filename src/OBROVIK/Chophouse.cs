@@ -36,7 +36,7 @@ namespace OBROVIK
 		private Transform door;
 		private Transform pipe;
 		private ChophouseLight streetLight;
-		private float leftToExplode;
+		private float timeSinceInit;
 		private bool isExploded;
 		private bool isInitialized;
 		private bool playerIsInside;
@@ -117,16 +117,16 @@ namespace OBROVIK
 		{
 			if (wait) return;
 
-			// leftToExplode keeps counting upward; isExploded makes any later call to Explode
+			// timeSinceInit keeps counting upward; isExploded makes any later call to Explode
 			// return early.
-			if (leftToExplode >= timeToExplode)
+			if (timeSinceInit >= timeToExplode)
 			{
 				Explode();
 
 				wait = true;
 			}
 
-			leftToExplode++;
+			timeSinceInit++;
 		}
 
 		/* - SPECIFIC METHODS - */
